@@ -115,6 +115,7 @@ public class LevelButtonControl : MonoBehaviour {
 				ten.renderer.enabled = true;
 			}
 			
+			button.OnClick -= LoadLevel;
 			button.OnClick += LoadLevel;
 			button.enabled = true;
 		}

@@ -123,10 +123,12 @@ public class advertisement : MonoBehaviour
             // read again on each call.
             if (mWindowManager == null || mConfig == null)
             {
-                using (AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"))
+                using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+                using (AndroidJavaObject resources = currentActivity.Call<AndroidJavaObject>("getResources"))
                 {
                     mWindowManager = currentActivity.Call<AndroidJavaObject>("getSystemService", "window");
-                    mConfig = currentActivity.Call<AndroidJavaObject>("getResources").Call<AndroidJavaObject>("getConfiguration");
+                    mConfig = resources.Call<AndroidJavaObject>("getConfiguration");
                 }
             }
  
@@ -135,7 +137,9 @@ public class advertisement : MonoBehaviour
             // portrait, the natural orientation is landscape. For example, a tablet held at
             // rotation 0 with orientation 2 returns LANDSCAPE (2). Every other combination returns
             // PORTRAIT (0).
-            int rotation = mWindowManager.Call<AndroidJavaObject>("getDefaultDisplay").Call<int> ("getRotation");
+            int rotation;
+            using (AndroidJavaObject display = mWindowManager.Call<AndroidJavaObject>("getDefaultDisplay"))
+                rotation = display.Call<int> ("getRotation");
             int orientation = mConfig.Get<int> ("orientation");
             if (((rotation == ROTATION_0 || rotation == ROTATION_180) // we are in ROTATION_0 or ROTATION_180 
                 && orientation == ORIENTATION_LANDSCAPE) || ((rotation == ROTATION_90 || rotation == ROTATION_270) 
