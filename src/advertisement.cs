@@ -96,7 +96,7 @@ public class advertisement : MonoBehaviour
             {
                 // While the condition holds, Update starts a new coroutine every frame. Each one
                 // removes the banner after 8 seconds.
-                StartCoroutine(MyLoadLevel(8));
+                StartCoroutine(WaitAndDestroyBannerAd(8));
             }
         }
     }
@@ -110,7 +110,7 @@ public class advertisement : MonoBehaviour
 
   
 
-    IEnumerator MyLoadLevel(float delay)
+    IEnumerator WaitAndDestroyBannerAd(float delay)
     {
         yield return new WaitForSeconds(delay);
         
