@@ -52,9 +52,8 @@ public class advertisement : MonoBehaviour
         }
         else if(loadtype==1)//banner peeking looks fine both
         {
-            // A value above 0 means the device is naturally landscape, so the landscape smart
-            // banner is used.
-            if(GetDeviceDefaultOrientation()>0)
+            // A naturally landscape device gets the landscape smart banner.
+            if(GetDeviceDefaultOrientation() == LANDSCAPE)
             {
                 AdmobAd.Instance().LoadBannerAd(AdmobAd.BannerAdType.Type_SmartBanner_InLandscape, AdmobAd.AdLayout.AdPosition_TOP_CENTER, false);
             }
@@ -71,7 +70,7 @@ public class advertisement : MonoBehaviour
         }
         else//interstisional ads
         {
-                if(GetDeviceDefaultOrientation()>0)
+                if(GetDeviceDefaultOrientation() == LANDSCAPE)
                 {
                     // Init is called again with the interstitial unit before the interstitial is
                     // loaded.
@@ -92,7 +91,7 @@ public class advertisement : MonoBehaviour
     {
         if (loadtype == 0)
         {
-            if (GetDeviceDefaultOrientation() == 0)
+            if (GetDeviceDefaultOrientation() == PORTRAIT)
             {
                 // While the condition holds, Update starts a new coroutine every frame. Each one
                 // removes the banner after 8 seconds.
