@@ -12,7 +12,7 @@ public class JSON : MonoBehaviour {
         level = GameData.currentLevel;
         // Level 3 gives "Level3.txt"; loadJson saves under this name, so Start must set it first.
         mLevelName = "Level" + level.ToString() + ".txt";
-		yield return StartCoroutine(loadJson(Application.streamingAssetsPath + "/" + mLevelName));
+        yield return StartCoroutine(loadJson(Application.streamingAssetsPath + "/" + mLevelName));
         // Level 3 needs a scene named "Level3" in the build settings.
         Application.LoadLevel("Level" + level.ToString());
 
